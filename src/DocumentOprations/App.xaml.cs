@@ -1,0 +1,7 @@
+using System.Windows;
+
+namespace DocumentOprations;
+
+public partial class App : Application
+{
+}
