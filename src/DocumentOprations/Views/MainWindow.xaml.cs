@@ -47,12 +47,13 @@ public partial class MainWindow : Window
             string previewFolder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
             RunConverter(dialog.FileName, ["HTML"], previewFolder);
             string page = Path.Combine(previewFolder, Path.GetFileNameWithoutExtension(dialog.FileName) + ".html");
-            if (!File.Exists(page))
+            html = File.Exists(page) ? File.ReadAllText(page) : null;
+            Directory.Delete(previewFolder, true);
+            if (html == null)
             {
                 StatusText.Text = "No preview could be made for this file.";
                 return;
             }
-            html = File.ReadAllText(page);
             _previewCache.CachePage(dialog.FileName, html);
         }
 
