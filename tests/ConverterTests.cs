@@ -50,7 +50,7 @@ public class ConverterTests
     }
 
     [Test]
-    public void UnknownFormatWritesNoFileAndTheOthersStillRun()
+    public void UnknownFormatIsLoggedWritesNoFileAndTheOthersStillRun()
     {
         string folder = Program.NewTempFolder();
         string rtf = Path.Combine(folder, "a.rtf");
@@ -58,8 +58,20 @@ public class ConverterTests
         File.WriteAllText(rtf, "rich");
         File.WriteAllText(txt, "plain");
 
-        RtfConverter.Convert(rtf, ["BOGUS", "DOC"], Path.Combine(folder, "rtf"), Version);
-        TxtConverter.Convert(txt, ["JPG", "DOC"], Path.Combine(folder, "txt"), Version);
+        var log = new StringWriter();
+        TextWriter console = System.Console.Out;
+        System.Console.SetOut(log);
+        try
+        {
+            RtfConverter.Convert(rtf, ["BOGUS", "DOC"], Path.Combine(folder, "rtf"), Version);
+            TxtConverter.Convert(txt, ["JPG", "DOC"], Path.Combine(folder, "txt"), Version);
+        }
+        finally
+        {
+            System.Console.SetOut(console);
+        }
+
+        Assert.That(log.ToString(), Does.Contain("Failed to convert a.rtf to BOGUS").And.Contain("Failed to convert b.txt to JPG"));
 
         Assert.That(Directory.GetFiles(Path.Combine(folder, "rtf")), Is.EqualTo(new[] { Path.Combine(folder, "rtf", "a.doc") }));
         Assert.That(Directory.GetFiles(Path.Combine(folder, "txt")), Is.EqualTo(new[] { Path.Combine(folder, "txt", "b.doc") }));

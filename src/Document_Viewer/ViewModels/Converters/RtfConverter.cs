@@ -117,15 +117,15 @@ namespace Document_Viewer.ViewModels.Converters
                         doc.Save(Path.Combine(outputFolder, $"{baseName}.xps"), SaveFormat.Xps);
                         break;
 
-                    // An unknown name throws, but the empty catch below absorbs it, so that format
-                    // produces no file and no log line.
+                    // An unknown name throws; the catch below passes it on to Convert, which logs
+                    // it, so that format produces no file.
                     default:
                         throw new NotSupportedException($"RTF to {format} conversion is not supported.");
                 }
             }
             catch
             {
-
+                throw;
             }
         }
         /// <summary>

@@ -152,13 +152,13 @@ namespace Document_Viewer.ViewModels.Converters
                         doc.Save(savePath, SaveFormat.Xps);
                         break;
 
-                    // The empty catch below absorbs this, so an unsupported name leaves no file
-                    // and no message.
+                    // The catch below passes this on to Convert, which logs it, so an unsupported
+                    // name leaves no file.
                     default:
                         throw new NotSupportedException($"TXT to {format} conversion is not supported.");
                 }
             }
-            catch { }
+            catch { throw; }
         }
         /// <summary>
         /// One shape per section; the document built in ConvertSingle has a single section.
