@@ -47,7 +47,7 @@ namespace Document_Viewer.Services
         /// Creates a new cache manager instance.
         /// </summary>
         /// <param name="maxSizeBytes">Maximum cache size in bytes (default: 50 MB)</param>
-        public PreviewCacheManager(long maxSizeBytes = 50 * 1024 * 1024)
+        public PreviewCacheManager(long maxSizeBytes = DefaultMaxCacheSize)
         {
             // Zero or a negative size falls back to the 50 MB default, so the budget is always
             // positive.
