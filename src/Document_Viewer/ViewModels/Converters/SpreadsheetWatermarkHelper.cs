@@ -118,7 +118,7 @@ namespace Document_Viewer.ViewModels.Converters
                     // Font: 40pt bold, gray
                     stamp.TextState.FontSize = 40;
                     stamp.TextState.FontStyle = Aspose.Pdf.Text.FontStyles.Bold;
-                    stamp.TextState.ForegroundColor = stamp.TextState.ForegroundColor = Aspose.Pdf.Color.Gray;
+                    stamp.TextState.ForegroundColor = Aspose.Pdf.Color.Gray;
 
                     page.AddStamp(stamp);
                 }
