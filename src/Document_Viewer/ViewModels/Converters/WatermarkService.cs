@@ -203,10 +203,8 @@ namespace Document_Viewer.ViewModels.Converters
             // the end writes it back over the same path.
             var doc = new Aspose.Words.Document(path);
 
-            foreach (Aspose.Words.Node node in doc.Sections)
+            foreach (Aspose.Words.Section section in doc.Sections)
             {
-                var section = (Aspose.Words.Section)node;
-
                 // Add a floating WordArt shape into the header of every section
                 Aspose.Words.HeaderFooter header = section.HeadersFooters[Aspose.Words.HeaderFooterType.HeaderPrimary];
                 // A section without a primary header gets a new one, because the shape must live
