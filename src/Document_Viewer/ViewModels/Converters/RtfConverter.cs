@@ -55,77 +55,70 @@ namespace Document_Viewer.ViewModels.Converters
         /// </summary>
         private static void ConvertSingle(string rtfPath, string format, string outputFolder, ToolVersion m_ToolVersion)
         {
-            try
+            // The file is loaded fresh for every format, so nothing done to the document for
+            // one format carries into the next.
+            Aspose.Words.Document doc = new Aspose.Words.Document(rtfPath);
+
+            // Only the two trial states get a watermark; Paid or any other value saves the
+            // document unmarked.
+            if (m_ToolVersion == ToolVersion.Demo || m_ToolVersion == ToolVersion.DemoExpired)
             {
-                // The file is loaded fresh for every format, so nothing done to the document for
-                // one format carries into the next.
-                Aspose.Words.Document doc = new Aspose.Words.Document(rtfPath);
-
-                // Only the two trial states get a watermark; Paid or any other value saves the
-                // document unmarked.
-                if (m_ToolVersion == ToolVersion.Demo || m_ToolVersion == ToolVersion.DemoExpired)
-                {
-                    AddWatermark(doc, "Solrevo Document Converter ");
-                }
-
-
-                // Output names reuse the source name with a new extension, e.g. notes.rtf with
-                // "pdf" becomes notes.pdf inside outputFolder.
-                string baseName = Path.GetFileNameWithoutExtension(rtfPath);
-
-                // ToUpper makes the match case-insensitive, so "docx", "Docx" and "DOCX" all reach
-                // the DOCX case.
-                switch (format.ToUpper())
-                {
-                    case "PDF":
-                        doc.Save(Path.Combine(outputFolder, $"{baseName}.pdf"), SaveFormat.Pdf);
-                        break;
-
-                    case "DOCX":
-                        doc.Save(Path.Combine(outputFolder, $"{baseName}.docx"), SaveFormat.Docx);
-                        break;
-
-                    case "DOC":
-                        doc.Save(Path.Combine(outputFolder, $"{baseName}.doc"), SaveFormat.Doc);
-                        break;
-
-                    case "TXT":
-                        doc.Save(Path.Combine(outputFolder, $"{baseName}.txt"), SaveFormat.Text);
-                        break;
-
-                    case "HTML":
-                        doc.Save(Path.Combine(outputFolder, $"{baseName}.html"), SaveFormat.Html);
-                        break;
-
-                    case "ODT":
-                        doc.Save(Path.Combine(outputFolder, $"{baseName}.odt"), SaveFormat.Odt);
-                        break;
-
-                    case "DOTX":
-                        doc.Save(Path.Combine(outputFolder, $"{baseName}.dotx"), SaveFormat.Dotx);
-                        break;
-
-                    case "DOCM":
-                        doc.Save(Path.Combine(outputFolder, $"{baseName}.docm"), SaveFormat.Docm);
-                        break;
-
-                    case "EPUB":
-                        doc.Save(Path.Combine(outputFolder, $"{baseName}.epub"), SaveFormat.Epub);
-                        break;
-
-                    case "XPS":
-                        doc.Save(Path.Combine(outputFolder, $"{baseName}.xps"), SaveFormat.Xps);
-                        break;
-
-                    // An unknown name throws; the catch below passes it on to Convert, which logs
-                    // it, so that format produces no file.
-                    default:
-                        throw new NotSupportedException($"RTF to {format} conversion is not supported.");
-                }
+                AddWatermark(doc, "Solrevo Document Converter ");
             }
-            catch
+
+
+            // Output names reuse the source name with a new extension, e.g. notes.rtf with
+            // "pdf" becomes notes.pdf inside outputFolder.
+            string baseName = Path.GetFileNameWithoutExtension(rtfPath);
+
+            // ToUpper makes the match case-insensitive, so "docx", "Docx" and "DOCX" all reach
+            // the DOCX case.
+            switch (format.ToUpper())
             {
-                throw;
+                case "PDF":
+                    doc.Save(Path.Combine(outputFolder, $"{baseName}.pdf"), SaveFormat.Pdf);
+                    break;
+
+                case "DOCX":
+                    doc.Save(Path.Combine(outputFolder, $"{baseName}.docx"), SaveFormat.Docx);
+                    break;
+
+                case "DOC":
+                    doc.Save(Path.Combine(outputFolder, $"{baseName}.doc"), SaveFormat.Doc);
+                    break;
+
+                case "TXT":
+                    doc.Save(Path.Combine(outputFolder, $"{baseName}.txt"), SaveFormat.Text);
+                    break;
+
+                case "HTML":
+                    doc.Save(Path.Combine(outputFolder, $"{baseName}.html"), SaveFormat.Html);
+                    break;
+
+                case "ODT":
+                    doc.Save(Path.Combine(outputFolder, $"{baseName}.odt"), SaveFormat.Odt);
+                    break;
+
+                case "DOTX":
+                    doc.Save(Path.Combine(outputFolder, $"{baseName}.dotx"), SaveFormat.Dotx);
+                    break;
+
+                case "DOCM":
+                    doc.Save(Path.Combine(outputFolder, $"{baseName}.docm"), SaveFormat.Docm);
+                    break;
+
+                case "EPUB":
+                    doc.Save(Path.Combine(outputFolder, $"{baseName}.epub"), SaveFormat.Epub);
+                    break;
+
+                case "XPS":
+                    doc.Save(Path.Combine(outputFolder, $"{baseName}.xps"), SaveFormat.Xps);
+                    break;
+
+                // An unknown name throws to Convert, which logs it, so that format produces no
+                // file.
+                default:
+                    throw new NotSupportedException($"RTF to {format} conversion is not supported.");
             }
         }
         /// <summary>

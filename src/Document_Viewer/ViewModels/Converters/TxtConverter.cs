@@ -51,114 +51,109 @@ namespace Document_Viewer.ViewModels.Converters
         /// </summary>
         private static void ConvertSingle(string txtPath, string format, string outputFolder, ToolVersion m_ToolVersion)
         {
-            try
+            // The output keeps the source name, e.g. readme.txt converted to PNG gives
+            // readme.png in the output folder.
+            string baseName = Path.GetFileNameWithoutExtension(txtPath);
+            // The whole file is read at once; ReadAllText honours a byte-order mark and
+            // otherwise reads UTF-8.
+            string textContent = File.ReadAllText(txtPath);
+
+            // Start from an empty document; the text is written into it below
+            Aspose.Words.Document doc = new Aspose.Words.Document();
+
+            // Apply watermark only for Demo/DemoExpired
+            if (m_ToolVersion == ToolVersion.Demo || m_ToolVersion == ToolVersion.DemoExpired)
             {
-                // The output keeps the source name, e.g. readme.txt converted to PNG gives
-                // readme.png in the output folder.
-                string baseName = Path.GetFileNameWithoutExtension(txtPath);
-                // The whole file is read at once; ReadAllText honours a byte-order mark and
-                // otherwise reads UTF-8.
-                string textContent = File.ReadAllText(txtPath);
-
-                // Start from an empty document; the text is written into it below
-                Aspose.Words.Document doc = new Aspose.Words.Document();
-
-                // Apply watermark only for Demo/DemoExpired
-                if (m_ToolVersion == ToolVersion.Demo || m_ToolVersion == ToolVersion.DemoExpired)
-                {
-                    // A new document holds one section, so this adds exactly one header shape; the
-                    // trailing space is part of the text the header scan compares against.
-                    AddWatermark(doc, "Solrevo Document Converter ");
-                }
-
-                // The watermark lives in the header and the builder writes into the body, so
-                // writing after watermarking leaves the shape alone.
-                DocumentBuilder builder = new DocumentBuilder(doc);
-                builder.Write(textContent);
-
-                string savePath;
-
-                // ToUpperInvariant matches names the same way under any culture, e.g. "jpeg"
-                // reaches JPEG, while "JPG" has no case and is rejected.
-                switch (format.ToUpperInvariant())
-                {
-                    // Document formats
-                    case "PDF":
-                        savePath = Path.Combine(outputFolder, baseName + ".pdf");
-                        doc.Save(savePath, SaveFormat.Pdf);
-                        break;
-                    case "DOCX":
-                        savePath = Path.Combine(outputFolder, baseName + ".docx");
-                        doc.Save(savePath, SaveFormat.Docx);
-                        break;
-                    case "DOT":
-                        savePath = Path.Combine(outputFolder, baseName + ".dot");
-                        doc.Save(savePath, SaveFormat.Dot);
-                        break;
-                    case "DOC":
-                        savePath = Path.Combine(outputFolder, baseName + ".doc");
-                        doc.Save(savePath, SaveFormat.Doc);
-                        break;
-                    case "RTF":
-                        savePath = Path.Combine(outputFolder, baseName + ".rtf");
-                        doc.Save(savePath, SaveFormat.Rtf);
-                        break;
-                    case "HTML":
-                        savePath = Path.Combine(outputFolder, baseName + ".html");
-                        doc.Save(savePath, SaveFormat.Html);
-                        break;
-                    case "ODT":
-                        savePath = Path.Combine(outputFolder, baseName + ".odt");
-                        doc.Save(savePath, SaveFormat.Odt);
-                        break;
-                    case "EPUB":
-                        savePath = Path.Combine(outputFolder, baseName + ".epub");
-                        doc.Save(savePath, SaveFormat.Epub);
-                        break;
-                    case "DOCM":
-                        savePath = Path.Combine(outputFolder, baseName + ".docm");
-                        doc.Save(savePath, SaveFormat.Docm);
-                        break;
-                    case "DOTM":
-                        savePath = Path.Combine(outputFolder, baseName + ".dotm");
-                        doc.Save(savePath, SaveFormat.Dotm);
-                        break;
-                    case "DOTX":
-                        savePath = Path.Combine(outputFolder, baseName + ".dotx");
-                        doc.Save(savePath, SaveFormat.Dotx);
-                        break;
-
-                    // Image formats
-                    case "PNG":
-                        // Image formats render the laid-out pages, so the header watermark shows
-                        // in them as well.
-                        savePath = Path.Combine(outputFolder, baseName + ".png");
-                        doc.Save(savePath, SaveFormat.Png);
-                        break;
-                    case "JPEG":
-                        savePath = Path.Combine(outputFolder, baseName + ".jpeg");
-                        doc.Save(savePath, SaveFormat.Jpeg);
-                        break;
-                    case "GIF":
-                        savePath = Path.Combine(outputFolder, baseName + ".gif");
-                        doc.Save(savePath, SaveFormat.Gif);
-                        break;
-                    case "SVG":
-                        savePath = Path.Combine(outputFolder, baseName + ".svg");
-                        doc.Save(savePath, SaveFormat.Svg);
-                        break;
-                    case "XPS":
-                        savePath = Path.Combine(outputFolder, baseName + ".xps");
-                        doc.Save(savePath, SaveFormat.Xps);
-                        break;
-
-                    // The catch below passes this on to Convert, which logs it, so an unsupported
-                    // name leaves no file.
-                    default:
-                        throw new NotSupportedException($"TXT to {format} conversion is not supported.");
-                }
+                // A new document holds one section, so this adds exactly one header shape; the
+                // trailing space is part of the text the header scan compares against.
+                AddWatermark(doc, "Solrevo Document Converter ");
             }
-            catch { throw; }
+
+            // The watermark lives in the header and the builder writes into the body, so
+            // writing after watermarking leaves the shape alone.
+            DocumentBuilder builder = new DocumentBuilder(doc);
+            builder.Write(textContent);
+
+            string savePath;
+
+            // ToUpperInvariant matches names the same way under any culture, e.g. "jpeg"
+            // reaches JPEG, while "JPG" has no case and is rejected.
+            switch (format.ToUpperInvariant())
+            {
+                // Document formats
+                case "PDF":
+                    savePath = Path.Combine(outputFolder, baseName + ".pdf");
+                    doc.Save(savePath, SaveFormat.Pdf);
+                    break;
+                case "DOCX":
+                    savePath = Path.Combine(outputFolder, baseName + ".docx");
+                    doc.Save(savePath, SaveFormat.Docx);
+                    break;
+                case "DOT":
+                    savePath = Path.Combine(outputFolder, baseName + ".dot");
+                    doc.Save(savePath, SaveFormat.Dot);
+                    break;
+                case "DOC":
+                    savePath = Path.Combine(outputFolder, baseName + ".doc");
+                    doc.Save(savePath, SaveFormat.Doc);
+                    break;
+                case "RTF":
+                    savePath = Path.Combine(outputFolder, baseName + ".rtf");
+                    doc.Save(savePath, SaveFormat.Rtf);
+                    break;
+                case "HTML":
+                    savePath = Path.Combine(outputFolder, baseName + ".html");
+                    doc.Save(savePath, SaveFormat.Html);
+                    break;
+                case "ODT":
+                    savePath = Path.Combine(outputFolder, baseName + ".odt");
+                    doc.Save(savePath, SaveFormat.Odt);
+                    break;
+                case "EPUB":
+                    savePath = Path.Combine(outputFolder, baseName + ".epub");
+                    doc.Save(savePath, SaveFormat.Epub);
+                    break;
+                case "DOCM":
+                    savePath = Path.Combine(outputFolder, baseName + ".docm");
+                    doc.Save(savePath, SaveFormat.Docm);
+                    break;
+                case "DOTM":
+                    savePath = Path.Combine(outputFolder, baseName + ".dotm");
+                    doc.Save(savePath, SaveFormat.Dotm);
+                    break;
+                case "DOTX":
+                    savePath = Path.Combine(outputFolder, baseName + ".dotx");
+                    doc.Save(savePath, SaveFormat.Dotx);
+                    break;
+
+                // Image formats
+                case "PNG":
+                    // Image formats render the laid-out pages, so the header watermark shows
+                    // in them as well.
+                    savePath = Path.Combine(outputFolder, baseName + ".png");
+                    doc.Save(savePath, SaveFormat.Png);
+                    break;
+                case "JPEG":
+                    savePath = Path.Combine(outputFolder, baseName + ".jpeg");
+                    doc.Save(savePath, SaveFormat.Jpeg);
+                    break;
+                case "GIF":
+                    savePath = Path.Combine(outputFolder, baseName + ".gif");
+                    doc.Save(savePath, SaveFormat.Gif);
+                    break;
+                case "SVG":
+                    savePath = Path.Combine(outputFolder, baseName + ".svg");
+                    doc.Save(savePath, SaveFormat.Svg);
+                    break;
+                case "XPS":
+                    savePath = Path.Combine(outputFolder, baseName + ".xps");
+                    doc.Save(savePath, SaveFormat.Xps);
+                    break;
+
+                // This throws to Convert, which logs it, so an unsupported name leaves no file.
+                default:
+                    throw new NotSupportedException($"TXT to {format} conversion is not supported.");
+            }
         }
         /// <summary>
         /// One shape per section; the document built in ConvertSingle has a single section.
